@@ -1,0 +1,43 @@
+using System;
+using zenOn;
+using System.Windows.Forms;
+using System.Runtime.CompilerServices;
+
+namespace ExternalWorker
+{
+    /// <summary>
+    /// Lazily created singleton with no locking, so it relies on being used only from the UI
+    /// thread.
+    /// </summary>
+    public class zenonAccess
+    {
+        public static zenonAccess Instance { 
+            get { if (instance == null)
+                    instance = new zenonAccess();
+                return instance; } }
+
+        //Zenon must be running and project must be open
+
+        private static zenonAccess instance = null;
+
+        private string[] variablesToAdd; //Means Variables that will be monitored
+
+        System.Array vars = null;
+
+        private OnlineVariable OnlineC;
+        private IProject project;
+
+
+       
+        
+        /// <summary>
+        /// The handler only acts when vars has been set.
+        /// </summary>
+        private async void OnlineC_VariableChange(zenOn.Variable obVar)
+        {
+            if (vars != null)
+            {
+            }
+        }
+    }
+}
