@@ -28,8 +28,14 @@ namespace ExternalWorker
         private IProject project;
 
 
-       
-        
+        /// <summary>
+        /// The project's "Text and formats" folder.
+        /// </summary>
+        public string GetTextAndFormatPath()
+        {
+            return project.Path + @"\FILES\zenon\custom\text";
+        }
+
         /// <summary>
         /// The handler only acts when vars has been set.
         /// </summary>
