@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using zenOn;
 using System.Windows.Forms;
 using System.Runtime.CompilerServices;
@@ -28,6 +29,18 @@ namespace ExternalWorker
         private IProject project;
 
 
+        private zenonAccess()
+        {
+            project = new zenOn.Application().Projects().Item(0);
+            variablesToAdd = File.ReadAllLines(GetTextAndFormatPath() + @"\VariablesToAdd.txt");
+            OnlineC = project.OnlineVariables().CreateOnlineVariables("ExternalWorker");
+            foreach (string variable in variablesToAdd)
+                OnlineC.Add(variable);
+            OnlineC.VariableChange += OnlineC_VariableChange;
+            OnlineC.Define();
+            vars = variablesToAdd;
+        }
+
         /// <summary>
         /// The project's "Text and formats" folder.
         /// </summary>
@@ -43,6 +56,7 @@ namespace ExternalWorker
         {
             if (vars != null)
             {
+                await DebugLog.getinstance().CreateLogEntry(obVar.Name + " = " + obVar.get_Value(0));
             }
         }
     }

@@ -1,7 +1,6 @@
 // Stand-in for the zenon Runtime's COM interface (namespace zenOn): the runtime is a host program that
 // can't be had here, and its COM interface needs Windows. Only the members that the worker calls.
 // The project is the current folder; its variables are the lines name=value of Values.txt there.
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
@@ -32,22 +31,15 @@ namespace zenOn
 
         public OnlineVariables OnlineVariables()
         {
-            return new OnlineVariables(Path);
+            return new OnlineVariables();
         }
     }
 
     public class OnlineVariables
     {
-        private string path;
-
-        public OnlineVariables(string path)
-        {
-            this.path = path;
-        }
-
         public OnlineVariable CreateOnlineVariables(string name)
         {
-            return new OnlineVariable(System.IO.Path.Combine(path, "Values.txt"));
+            return new OnlineVariable();
         }
     }
 
@@ -55,15 +47,9 @@ namespace zenOn
     {
         public event VariableChangeEventHandler VariableChange;
 
-        private string valuesFile;
         private List<string> names = new List<string>();
         private Dictionary<string, string> raised = new Dictionary<string, string>();
         private Timer timer = new Timer();
-
-        public OnlineVariable(string valuesFile)
-        {
-            this.valuesFile = valuesFile;
-        }
 
         public void Add(string name)
         {
@@ -74,20 +60,18 @@ namespace zenOn
         // variable whose value is new or differs from the last one raised.
         public void Define()
         {
+            string valuesFile = System.IO.Path.Combine(new IProject().Path, "Values.txt");
             timer.Interval = 500;
             timer.Tick += (sender, e) =>
             {
                 foreach (string line in File.ReadAllLines(valuesFile))
                 {
-                    int equals = line.IndexOf('=');
-                    if (equals < 0)
-                        continue;
-                    Variable variable = new Variable(line.Substring(0, equals).Trim(), line.Substring(equals + 1).Trim());
+                    string[] pair = line.Split(new[] { '=' }, 2);
                     string last;
-                    if (!names.Contains(variable.Name) || (raised.TryGetValue(variable.Name, out last) && last == variable.Value))
+                    if (pair.Length < 2 || !names.Contains(pair[0]) || (raised.TryGetValue(pair[0], out last) && last == pair[1]))
                         continue;
-                    raised[variable.Name] = variable.Value;
-                    VariableChange?.Invoke(variable);
+                    raised[pair[0]] = pair[1];
+                    VariableChange?.Invoke(new Variable { Name = pair[0], value = pair[1] });
                 }
             };
             timer.Start();
@@ -96,18 +80,12 @@ namespace zenOn
 
     public class Variable
     {
-        public string Name { get; }
-        internal string Value { get; }
-
-        internal Variable(string name, string value)
-        {
-            Name = name;
-            Value = value;
-        }
+        public string Name { get; internal set; }
+        internal string value;
 
         public object get_Value(object index)
         {
-            return Value;
+            return value;
         }
     }
 }
