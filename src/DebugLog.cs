@@ -70,12 +70,14 @@ namespace ExternalWorker
                 fi.Create().Dispose();
             using (FileStream myFileStream = new FileStream(strLogPath, FileMode.Append))
             {
-                // Each entry adds a listener over this stream and then flushes and closes all
-                // listeners, so the line reaches the file before the stream is disposed.
-                Trace.Listeners.Add(new TextWriterTraceListener(myFileStream));
+                // Each entry adds a listener over this stream, flushes and closes all listeners, so
+                // the line reaches the file before the stream is disposed, and removes it again.
+                TextWriterTraceListener listener = new TextWriterTraceListener(myFileStream);
+                Trace.Listeners.Add(listener);
                 Trace.WriteLine(DateTime.Now.ToString("HH:mm:ss.fff")+" - "+ logmessage);
                 Trace.Flush();
                 Trace.Close();
+                Trace.Listeners.Remove(listener);
             }
 
         }

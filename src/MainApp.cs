@@ -44,6 +44,8 @@ namespace ExternalWorker
         {
             // Check if zenon runtime is active
             Process[] processes = Process.GetProcessesByName("ZenRt32");
+            foreach (var process in processes)
+                process.Dispose();
             return processes.Length > 0;
         }
 
@@ -66,6 +68,10 @@ namespace ExternalWorker
                     process.Kill();
                 }
             }
+
+            foreach (var process in processes)
+                process.Dispose();
+            curProcess.Dispose();
         }
     }
 }

@@ -34,6 +34,7 @@ namespace ExternalWorker.Tests
             File.WriteAllLines(Path.Combine(text, "VariablesToAdd.txt"), new[] { "Level", "Temperature" });
             File.WriteAllLines(values, new[] { "Level=5", "Pressure=1.2", "Temperature=20" });
             Directory.SetCurrentDirectory(project);
+            int listeners = Trace.Listeners.Count;
 
             _ = zenonAccess.Instance;
             PumpUntil(() => File.Exists(log) && File.ReadAllText(log).Contains(" - Level = 5") && File.ReadAllText(log).Contains(" - Temperature = 20"));
@@ -45,6 +46,7 @@ namespace ExternalWorker.Tests
             string[] lines = File.ReadAllLines(log);
             Assert.Single(lines);
             Assert.EndsWith(" - Level = 6", lines[0]);
+            Assert.Equal(listeners, Trace.Listeners.Count);
         }
 
         static void PumpUntil(Func<bool> done)
